@@ -1,0 +1,132 @@
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc;
+using OnlineClinic.DTO.bookSessionDTOs;
+using OnlineClinic.Entities;
+using OnlineClinic.Helpers;
+using OnlineClinic.Interfaces;
+
+namespace OnlineClinic.Controllers
+{
+    [Route("api/[controller]")]
+    [ApiController]
+    [Authorize]
+    public class BookSessionController : Controller
+    {
+        private readonly IBookSessionService _bookService;
+        private readonly HttpRequestHelper httpRequestHelper;
+
+        public BookSessionController(IBookSessionService bookService, HttpRequestHelper HttpRequestHelper)
+        {
+            _bookService = bookService;
+
+            httpRequestHelper = HttpRequestHelper;
+        }
+
+        [HttpPost]
+        public async Task<ActionResult> CreateBookSession(CreateBookSessionDTO request)
+        {
+            string patientId = httpRequestHelper.CurrentUserId;
+
+            await _bookService.Create(request, patientId);
+
+            return Ok();
+        }
+
+
+        [HttpGet]
+        public async Task<ActionResult<BookSessionDTO>> GetBookSessionById(int bookSessionId)
+        {
+            BookSessionDTO result = await _bookService.GetSessionById(bookSessionId);
+            return Ok(result);
+        }
+
+        [HttpPost("DoctorStartSession")]
+        public async Task<ActionResult<ResultUserNameDTO>> DoctorStartSession(RequestJoinSessionDTO request)
+        {
+            string doctorId = httpRequestHelper.CurrentUserId;
+
+            ResultUserNameDTO result = await _bookService.DoctorStartSession(request.bookSessionId, doctorId);
+
+
+            return Ok(result);
+        }
+
+        [HttpPost("PatientJoinSession")]
+        public async Task<ActionResult<ResultUserNameDTO>> PatientJoinSession(RequestJoinSessionDTO request)
+        {
+            string patientId = httpRequestHelper.CurrentUserId;
+
+            ResultUserNameDTO result = await _bookService.PatientJoinSession(request.bookSessionId, patientId);
+
+
+            return Ok(result);
+        }
+
+        [HttpGet("GetAllBookSessionByDoctor")]
+        public async Task<ActionResult<List<BookSessionDTO>>> GetBookSessionByDoctorId(BookStatus? status)
+        {
+
+            string doctorId = httpRequestHelper.CurrentUserId;
+            List<BookSessionDTO> result = await _bookService.GetBookSessionByDoctorId(doctorId, status);
+            return Ok(result);
+        }
+
+        [HttpGet("GetAllBookSessionByPatient")]
+        public async Task<ActionResult<List<BookSessionDTO>>> GetBookSessionByPatientId(BookStatus? status)
+        {
+
+            string patientId = httpRequestHelper.CurrentUserId;
+            List<BookSessionDTO> result = await _bookService.GetBookSessionByPatientId(patientId, status);
+            return Ok(result);
+        }
+
+        [HttpGet("GetallBookSessions")]
+        public async Task<ActionResult<List<BookSessionDTO>>> GetBooksession(BookStatus? status)
+        {
+
+            List<BookSessionDTO> result = await _bookService.GetAllBookSession(status);
+            return Ok(result);
+        }
+
+        [HttpPut]
+        public async Task<ActionResult> changeStatus(BookChangeStatusDTO request)
+        {
+
+            await _bookService.ChangeBookStatus(request.id, request.newStatus);
+            return Ok();
+        }
+
+        [HttpPut("AddSessionReport")]
+        public async Task<ActionResult> AddSessionReport(CreateReportDTO request)
+        {
+
+            await _bookService.DoctorCreateReport(request);
+            return Ok();
+        }
+
+        [HttpGet("GetPatientReports")]
+        public async Task<ActionResult<ResultUserReportsDTO>> GetPatientReports(string? patientId)
+        {
+
+            ResultUserReportsDTO result = await _bookService.GetPatientReportByPatientId(patientId);
+            return Ok(result);
+        }
+
+        [HttpGet("GetReportBySessionId")]
+        public async Task<ActionResult<PatientSessionReportDTO>> GetReport(int sessionId)
+        {
+
+            PatientSessionReportDTO result = await _bookService.GetReportBySessionId(sessionId);
+            return Ok(result);
+        }
+
+        
+        [AllowAnonymous]
+        [HttpGet("GetDate")]
+        public async Task<ActionResult<DateTime>> GetDate()
+        {
+            return Ok(DateTime.UtcNow);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using OnlineClinic.Entities;
+
+namespace OnlineClinic.DTO.bookSessionDTOs
+{
+    public class BookChangeStatusDTO
+    {
+        public int id { get; set; }
+        public BookStatus newStatus { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace OnlineClinic.DTO.bookSessionDTOs
+{
+    public class ResultUserNameDTO
+    {
+        public string name {  get; set; }
+    }
+}

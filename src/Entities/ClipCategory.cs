@@ -1,0 +1,15 @@
+namespace OnlineClinic.Entities;
+
+public enum ClipCategory
+{
+ audio,
+ video,
+ text
+}
+
+public enum ClipType
+{
+ Men,
+ Women,
+ Childern
+}

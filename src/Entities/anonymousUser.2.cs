@@ -1,0 +1,6 @@
+namespace OnlineClinic.Entities;
+
+public class AnonymousUser
+{
+    public string Phone { get; set; }
+}
