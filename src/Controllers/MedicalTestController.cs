@@ -56,7 +56,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpPost("GetResultByAnswers")]
-        public async Task<ActionResult<TestResultDTO>> GetResultByUserAnswers([FromBody] List<UserMedicalTestDTOs.UserQuestionAnswerDTO> userQuestionAnswerDTOs,Guid testId)
+        public async Task<ActionResult<TestResultDTO>> GetResultByUserAnswers([FromBody] List<DTO.UserMedicalTestDTOs.UserQuestionAnswerDTO> userQuestionAnswerDTOs,Guid testId)
         {
             var userAnswers = _QuestionService.GetUserAnswers(userQuestionAnswerDTOs);
             var score = _QuestionService.CalculateScore(userAnswers);

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
 using OnlineClinic.Entities;
 using OnlineClinic.Entities.MedicalTest;
+using TestQuestion = OnlineClinic.Entities.MedicalTest.TestQuestion;
 
 namespace OnlineClinic.DAL
 {

@@ -2,7 +2,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace OnlineClinic.Entities
 {
-    public class AnonymousUser
+    public partial class AnonymousUser
     {
         /// <summary>
         /// The phone number is the key, so each number can appear only once.

@@ -10,28 +10,18 @@ namespace OnlineClinic.Entities;
   Cancel
  }
 
-public class BookSession
+public partial class BookSession
 {
-     
-    [Key]
-    public int Id { get; set; }
      public DateTime CreateAt {get; set; }
-    public string PatientId { get; set; }
-    public string DoctorId { get; set; }
-    public int DoctorScheduleTaskId { get; set; }
+    public int? DoctorScheduleTaskId { get; set; }
     public int? SessionCost { get; set; }
-    public BookStatus Status { get; set; }
 
     public string? Text { get; set; }
     public bool? IsMen { get; set; }
     public bool? IsWomen { get; set; }
     public bool? IsChildren { get; set; }
 
-    [ForeignKey("PatientId")]
-    public User? Patient { get; set; }
-    [ForeignKey("DoctorId")]
-    public User? Doctor { get; set; }
     [ForeignKey("DoctorScheduleTaskId")]
     public DoctorScheduleTask? DoctorScheduleTask { get; set; }
-    public Rate? Rate { get; set; }
+    public DoctorRate? Rate { get; set; }
 }

@@ -1,6 +1,6 @@
 namespace OnlineClinic.Entities
 {
-    public class BookSession
+    public partial class BookSession
     {
         public int Id { get; set; }
 

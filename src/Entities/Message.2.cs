@@ -3,10 +3,8 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace OnlineClinic.Entities;
 
-public class Message
+public partial class Message
 {
-    [Key]
-    public int Id { get; set; }
     public DateTime CreateAt {get; set; }
     public string? SenderId { get; set; }
     public string? ReceverId { get; set; }

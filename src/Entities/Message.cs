@@ -3,7 +3,7 @@ namespace OnlineClinic.Entities
     /// <summary>
     /// Contact message. Only Body is required.
     /// </summary>
-    public class Message
+    public partial class Message
     {
         public int Id { get; set; }
         public string? Email { get; set; }

@@ -27,14 +27,12 @@ public enum userStatus
   Active,
   Block
 }
-public class User : IdentityUser
+public partial class User : IdentityUser
 {
     public string? Name {get; set; }
      public string? ProfilePictureURL {get; set; }
      public UserType Type { get; set; }
      
-     public userStatus status {get; set;}
-     public GenderType? Gender {get; set; }
      public Specialty? Specialty {get; set; }
 
      [Precision(10,2)]

@@ -6,7 +6,7 @@ namespace OnlineClinic.Entities
     /// Extends IdentityUser, so Id, UserName, Email, PhoneNumber and the confirmation flags come
     /// from Identity.
     /// </summary>
-    public class User : IdentityUser
+    public partial class User : IdentityUser
     {
         public DateTime? BirthDay { get; set; }
         public GenderType Gender { get; set; }

@@ -1,6 +1,6 @@
 namespace OnlineClinic.Entities;
 
-public class AnonymousUser
+public partial class AnonymousUser
 {
     public string Phone { get; set; }
 }

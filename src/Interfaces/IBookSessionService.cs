@@ -7,7 +7,7 @@ public interface IBookSessionService
 {
      Task Create(CreateBookSessionDTO sessionDTO, string patientId);
 
-     Task<List<BookSessionDTO>> GetBookSessionByDoctorId(string doctorId, BookStatus? status);
+     Task<List<BookSessionDTO>> GetBookSessionByDoctorId(string doctorId, BookStatus? status = null);
 
      Task<List<BookSessionDTO>> GetBookSessionByPatientId(string patientId, BookStatus? status);
 

@@ -1,4 +1,3 @@
-using OnlineClinic.DTO.AdminDTO;
 using OnlineClinic.DTO.ScheduleDTO;
 using OnlineClinic.Entities;
 using OnlineClinic.Interfaces;

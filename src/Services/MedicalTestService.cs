@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Hosting;
-using OnlineClinic.DTO.AppointmentDTOs;
 using OnlineClinic.DTO.MedicalTestDTOs;
 using OnlineClinic.Entities.MedicalTest;
 using OnlineClinic.Interfaces;

@@ -10,7 +10,7 @@ public class MaskPropertiesEnricher : ILogEventEnricher
         if (logEvent.Properties.TryGetValue("ActionName", out var actionName))
         {
             var actionNameString = actionName.ToString();
-            if (!actionNameString.IsNullOrEmpty())
+            if (!string.IsNullOrEmpty(actionNameString))
             {
                 var newActionNameString = actionNameString.Substring(0, actionNameString.IndexOf('(')).Substring(actionNameString.IndexOf('.')).Substring(13);
                 logEvent.AddOrUpdateProperty(propertyFactory.CreateProperty("ActionName", newActionNameString));
