@@ -105,29 +105,24 @@ namespace OnlineClinic.Services
         }
 
         public async Task<ResultUserNameDTO> DoctorStartSession(int sessionId, string doctorId)
-        {
-            BookSession entity = GetEntity(sessionId);
-            if (entity.DoctorId != doctorId)
-            {
-                throw new Exception("This session does not belong to the doctor");
-            }
-            entity.DoctorCreateSessionAt = DateTime.UtcNow.AddHours(3);
-            _Repo.Update(entity);
-            _Repo.Save();
-            return new ResultUserNameDTO { name = entity.Doctor.UserName };
-        }
+            => RecordJoin(sessionId, doctorId, b => b.Doctor, b => b.DoctorCreateSessionAt = DateTime.UtcNow.AddHours(3));
 
         public async Task<ResultUserNameDTO> PatientJoinSession(int sessionId, string patientId)
+            => RecordJoin(sessionId, patientId, b => b.Patient, b => b.PatientJoinSessionAt = DateTime.UtcNow.AddHours(3));
+
+        // only the booking's own doctor or patient; answers the name they join the video session under
+        private ResultUserNameDTO RecordJoin(int sessionId, string userId, Func<BookSession, User> side, Action<BookSession> record)
         {
             BookSession entity = GetEntity(sessionId);
-            if (entity.PatientId != patientId)
+            User user = side(entity);
+            if (user.Id != userId)
             {
-                throw new Exception("This session does not belong to the patient");
+                throw new Exception("This session does not belong to the user");
             }
-            entity.PatientJoinSessionAt = DateTime.UtcNow.AddHours(3);
+            record(entity);
             _Repo.Update(entity);
             _Repo.Save();
-            return new ResultUserNameDTO { name = entity.Patient.UserName };
+            return new ResultUserNameDTO { name = user.UserName };
         }
 
         public async Task DoctorCreateReport(CreateReportDTO reportDTO)
