@@ -1,12 +1,11 @@
 namespace OnlineClinic.Helpers
 {
     /// <summary>
-    /// JSON body of an API answer: a message, and data where there is any.
+    /// JSON body of an API answer that carries a message.
     /// </summary>
     public class RunApiResponse<T>
     {
         public string Message { get; set; }
-        public T Data { get; set; }
 
         public RunApiResponse(string message)
         {

@@ -64,12 +64,17 @@ namespace OnlineClinic.Services
 
         private async Task CreateAccount(User entity, string password)
         {
-            var result = await _userManager.CreateAsync(entity, password);
+            Succeeded(await _userManager.CreateAsync(entity, password));
+            _Logger.LogInformation("New User Added {@UserId} {@UserType} {@Timestamp}", entity.Id, entity.userType, DateTime.UtcNow);
+        }
+
+        // Identity's refusals (such as its password rules) become the service's exception
+        private static void Succeeded(IdentityResult result)
+        {
             if (!result.Succeeded)
             {
                 throw new Exception(string.Join(" ", result.Errors.Select(e => e.Description)));
             }
-            _Logger.LogInformation("New User Added {@UserId} {@UserType} {@Timestamp}", entity.Id, entity.userType, DateTime.UtcNow);
         }
 
         public async Task<ResultSignInDTO> SignIN(RequestSignInDTO userDTO)
@@ -179,11 +184,7 @@ namespace OnlineClinic.Services
         {
             User user = await GetUserByCode(changePasswordDTO.userEmail, changePasswordDTO.confirmCode);
             await _userManager.RemovePasswordAsync(user);
-            var result = await _userManager.AddPasswordAsync(user, changePasswordDTO.newPassword);
-            if (!result.Succeeded)
-            {
-                throw new Exception(string.Join(" ", result.Errors.Select(e => e.Description)));
-            }
+            Succeeded(await _userManager.AddPasswordAsync(user, changePasswordDTO.newPassword));
             _Logger.LogInformation("Password Changed {@UserId} {@Timestamp}", user.Id, DateTime.UtcNow);
             return GetSignInResult(user);
         }
@@ -247,11 +248,7 @@ namespace OnlineClinic.Services
 
         private async Task Update(User user)
         {
-            var result = await _userManager.UpdateAsync(user);
-            if (!result.Succeeded)
-            {
-                throw new Exception(string.Join(" ", result.Errors.Select(e => e.Description)));
-            }
+            Succeeded(await _userManager.UpdateAsync(user));
             _Logger.LogInformation("User Updated {@UserId} {@Timestamp}", user.Id, DateTime.UtcNow);
         }
     }
