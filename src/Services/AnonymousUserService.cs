@@ -26,18 +26,14 @@ namespace OnlineClinic.Services
             _Repo.Insert(new AnonymousUser { PhoneNumber = phone, Phone = phone, CreatedDate = DateTime.UtcNow });
             _Repo.Save();
             // the account that a token names
-            var result = await _userManager.CreateAsync(new User
+            UserService.Succeeded(await _userManager.CreateAsync(new User
             {
                 UserName = "Anonymous",
                 PhoneNumber = phone,
                 userType = UserType.Anonymous,
                 Status = userStatus.Active,
                 CreatedDate = DateTime.UtcNow
-            });
-            if (!result.Succeeded)
-            {
-                throw new Exception(string.Join(" ", result.Errors.Select(e => e.Description)));
-            }
+            }));
             _Logger.LogInformation("New Anonymous User Added {@Phone} {@Timestamp}", phone, DateTime.UtcNow);
             return await _userService.SignInAnonymous(phone);
         }

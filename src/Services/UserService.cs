@@ -69,7 +69,7 @@ namespace OnlineClinic.Services
         }
 
         // Identity's refusals (such as its password rules) become the service's exception
-        private static void Succeeded(IdentityResult result)
+        internal static void Succeeded(IdentityResult result)
         {
             if (!result.Succeeded)
             {
