@@ -40,9 +40,11 @@ namespace OnlineClinic.DAL
                 c.DoctorId,
                 c.DayNumber,
                 c.Hour,
+                c.Minute,
                 c.IsDeleted,
 
             })
+                .HasFilter("\"IsDeleted\" = false")
                 .IsUnique(true);
 
             modelBuilder.Entity<User>().HasIndex(c =>c.Email).IsUnique(true);

@@ -27,34 +27,56 @@ namespace OnlineClinic.Services
             return Task.CompletedTask;
         }
 
+        // an exception left on a timer's thread would end the whole process
         public void refershDoctorsScheudles(object state)
         {
-            using var scope = scopeFactory.CreateScope();
-            var userService = scope.ServiceProvider.GetRequiredService<IUserService>();
-            var doctorScheduleService = scope.ServiceProvider.GetRequiredService<IDoctorScheduleService>();
-            var doctors = userService.GetDoctors();
-            _Logger.LogInformation($" Background Task: Refersh Doctors Schedules Started {DateTime.UtcNow}");
-            foreach (var user in doctors)
+            try
             {
-                doctorScheduleService.GenerateScheduling(user.Id, 60);
+                using var scope = scopeFactory.CreateScope();
+                var userService = scope.ServiceProvider.GetRequiredService<IUserService>();
+                var doctorScheduleService = scope.ServiceProvider.GetRequiredService<IDoctorScheduleService>();
+                var doctors = userService.GetDoctors();
+                _Logger.LogInformation($" Background Task: Refersh Doctors Schedules Started {DateTime.UtcNow}");
+                foreach (var user in doctors)
+                {
+                    try
+                    {
+                        doctorScheduleService.GenerateScheduling(user.Id, 60);
+                    }
+                    catch (Exception ex)
+                    {
+                        _Logger.LogError(ex, " Background Task: Refersh Doctor Schedules Failed {@DoctorId}", user.Id);
+                    }
+                }
+                _Logger.LogInformation($" Background Task: Refersh Doctors Schedules Completed {DateTime.UtcNow}");
             }
-            _Logger.LogInformation($" Background Task: Refersh Doctors Schedules Completed {DateTime.UtcNow}");
+            catch (Exception ex)
+            {
+                _Logger.LogError(ex, " Background Task: Refersh Doctors Schedules Failed");
+            }
         }
 
         public async void refershChangeBookSessionStatus(object state)
         {
-            using var scope = scopeFactory.CreateScope();
-            var bookSessionService = scope.ServiceProvider.GetRequiredService<IBookSessionService>();
+            try
+            {
+                using var scope = scopeFactory.CreateScope();
+                var bookSessionService = scope.ServiceProvider.GetRequiredService<IBookSessionService>();
 
-            _Logger.LogInformation($" Background Task: Refresh Session Booking Status Started {DateTime.UtcNow}");
+                _Logger.LogInformation($" Background Task: Refresh Session Booking Status Started {DateTime.UtcNow}");
 
-            await bookSessionService.EndSessions(); //End Sessions
+                await bookSessionService.EndSessions(); //End Sessions
 
-            await bookSessionService.ReminderDayBefore(); //Reminder With One day before
+                await bookSessionService.ReminderDayBefore(); //Reminder With One day before
 
-            await bookSessionService.ReminderHourBefore();  //Reminder With One Hour before
+                await bookSessionService.ReminderHourBefore();  //Reminder With One Hour before
 
-            _Logger.LogInformation($" Background Task: Refresh Session Booking Status Completed {DateTime.UtcNow}");
+                _Logger.LogInformation($" Background Task: Refresh Session Booking Status Completed {DateTime.UtcNow}");
+            }
+            catch (Exception ex)
+            {
+                _Logger.LogError(ex, " Background Task: Refresh Session Booking Status Failed");
+            }
         }
 
         public Task StopAsync(CancellationToken cancellationToken)

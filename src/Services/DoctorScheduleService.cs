@@ -128,7 +128,7 @@ namespace OnlineClinic.Services
             var entities = _Repo.GetAll(ds => ds.DoctorId
                 == requestDto.doctorId && ds.Day == requestDto.day
                 && ds.Month == requestDto.month && ds.Year == requestDto.year).Value.ToList();
-            if (requestDto.GetDate().Date == DateTime.UtcNow.Date)
+            if (requestDto.GetDate().Date == DateTime.UtcNow.AddHours(3).Date)
                 entities = entities.Where(ds => ds.Hour >= DateTime.UtcNow.AddHours(3).Hour).ToList();
             var result = entities.Select(ds => DoctorScheduleDTO.GetDTO(ds)).ToList();
             result = await RemoveBookedSchedule(result, requestDto.doctorId);

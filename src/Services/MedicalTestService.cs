@@ -53,6 +53,7 @@ namespace OnlineClinic.Services
 
 		public async Task DeleteTest(Guid testId)
 		{
+			TestValidation(testId);
 			var entity = _Repo.GetById(testId);
 			entity.IsDeleted = true;
 			entity.UpdateDate = DateTime.Now;
@@ -86,6 +87,10 @@ namespace OnlineClinic.Services
 		public void TestValidation(Guid testId)
 		{
 			MedicalTest test = _Repo.GetAll(t => t.Id == testId).Value.AsNoTracking().FirstOrDefault();
+			if (test is null)
+			{
+				throw new ValidationException("Test not found");
+			}
 			if (test.IsDeleted)
 			{
 				throw new ValidationException("Test have been removed");

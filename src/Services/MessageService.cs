@@ -21,18 +21,18 @@ namespace OnlineClinic.Services
         public async Task Create(CreateMessageDTO messageDTO)
         {
             Message entity = messageDTO.GetEntity();
-            await SendMail(entity);
             _Repo.Insert(entity);
             _Repo.Save();
+            await SendMail(entity);
         }
 
         public async Task CreateByUser(CreateMessageDTO messageDTO, string userId)
         {
             Message entity = new Message() { UserId = userId, Title = messageDTO.title, Body = messageDTO.body };
             entity = await AddUserToMessage(entity);
-            await SendMail(entity);
             _Repo.Insert(entity);
             _Repo.Save();
+            await SendMail(entity);
 
 
         }

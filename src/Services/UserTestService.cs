@@ -56,7 +56,7 @@ namespace OnlineClinic.Services
 
             var testResult=await testService.GetResult(entity.Score , createDTO.testId);
 
-            SendEmail(testResult, entity.Email , createDTO.lang,test.Name,test.NameAR,null); 
+            await SendEmail(testResult, entity.Email , createDTO.lang,test.Name,test.NameAR,null); 
         }
 
         public async Task< List<UserMedicalTestResultDTO>> GetUserTestResults(string userId)
@@ -75,7 +75,7 @@ namespace OnlineClinic.Services
         }
 
 
-        private async void SendEmail(TestResultDTO testResult, string email, string lang,string testName,string testNameAr,string userName )
+        private async Task SendEmail(TestResultDTO testResult, string email, string lang,string testName,string testNameAr,string userName )
         {
             MailRequest mailRequest = new MailRequest
             {
@@ -111,7 +111,7 @@ namespace OnlineClinic.Services
             AddUserAnswers(userAnswers, userTest.Id);
             var test = _RepoTest.GetById(createDTO.testId);
             var testResult =await testService.GetResult(entity.Score, createDTO.testId);
-            SendEmail(testResult, entity.Email, createDTO.lang,test.Name,test.NameAR,user.UserName);
+            await SendEmail(testResult, entity.Email, createDTO.lang,test.Name,test.NameAR,user.UserName);
 
         }
 

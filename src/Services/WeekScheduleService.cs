@@ -100,7 +100,7 @@ namespace OnlineClinic.Services
             {
                 throw new ValidationException("exist schedule");
             }
-            if( entity.DayNumber>7 || entity.Hour>24 || entity.Minute>60 )
+            if( entity.DayNumber<1 || entity.DayNumber>7 || entity.Hour<0 || entity.Hour>23 || entity.Minute<0 || entity.Minute>59 )
             {
                 throw new ValidationException("wrong day and time");
             }
@@ -112,14 +112,12 @@ namespace OnlineClinic.Services
             if (doctor.type != UserType.Doctor.ToString())
             {throw new ValidationException("Not a Doctor");}
 
-            if (entity.Minute + entity.MinutesDuration > 60)
+            int start = entity.Hour * 60 + entity.Minute;
+            int until = start + entity.MinutesDuration;
+            int WeekScheduleCount = _Repo.GetAll(ws => ws.DoctorId == entity.DoctorId && ws.DayNumber == entity.DayNumber && !ws.IsDeleted && ws.Hour * 60 + ws.Minute < until && start < ws.Hour * 60 + ws.Minute + ws.MinutesDuration).Value.Count();
+            if (WeekScheduleCount > 0)
             {
-                int untilHour = entity.Hour + (entity.Minute + entity.MinutesDuration)/60;
-                int WeekScheduleCount = _Repo.GetAll(ws => ws.DoctorId == entity.DoctorId && ws.DayNumber == entity.DayNumber && !ws.IsDeleted && (ws.Hour >= entity.Hour && ws.Hour<=untilHour )).Value.Count();
-                if (WeekScheduleCount > 0)
-                {
-                    throw new ValidationException("New schodule crossing another schedule");
-                }
+                throw new ValidationException("New schodule crossing another schedule");
             }
 
         }

@@ -55,8 +55,8 @@ namespace OnlineClinic.DTO.UserDTOs
         public GenderType gender { get; set; }
         public DateTime? birthDay { get; set; }
         /// <summary>
-        /// New accounts start Active, with email and phone already marked confirmed, so Identity
-        /// sees them as confirmed from the start.
+        /// New accounts start Active, with email and phone not confirmed: ConfirmCode confirms the
+        /// email.
         /// </summary>
         public User GetEntity()
         {
@@ -69,8 +69,8 @@ namespace OnlineClinic.DTO.UserDTOs
                 CreatedDate = DateTime.UtcNow,
                 userType = type,
                 Status = userStatus.Active,
-                EmailConfirmed = true,
-                PhoneNumberConfirmed = true
+                EmailConfirmed = false,
+                PhoneNumberConfirmed = false
             };
         }
     }

@@ -24,7 +24,7 @@ namespace OnlineClinic.DTO.bookSessionDTOs
                 job = user.Job,
                 language = user.Language,
 
-                age = user.BirthDay==null? null: DateTime.Now.Year- user.BirthDay.Value.Year,
+                age = user.BirthDay==null? null: DateTime.Now.Year- user.BirthDay.Value.Year - (user.BirthDay.Value.AddYears(DateTime.Now.Year - user.BirthDay.Value.Year) > DateTime.Now ? 1 : 0),
             };
             return result;
         }
