@@ -38,6 +38,10 @@ namespace OnlineClinic.Controllers
         public async Task<ActionResult<BookSessionDTO>> GetBookSessionById(int bookSessionId)
         {
             BookSessionDTO result = await _bookService.GetSessionById(bookSessionId);
+            if (!httpRequestHelper.IsSelfOrAdmin(result.patientId, result.doctorId))
+            {
+                return Forbid();
+            }
             return Ok(result);
         }
 
@@ -82,6 +86,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpGet("GetallBookSessions")]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult<List<BookSessionDTO>>> GetBooksession(BookStatus? status)
         {
 
@@ -92,6 +97,11 @@ namespace OnlineClinic.Controllers
         [HttpPut]
         public async Task<ActionResult> changeStatus(BookChangeStatusDTO request)
         {
+            BookSessionDTO session = await _bookService.GetSessionById(request.id);
+            if (!httpRequestHelper.IsSelfOrAdmin(session.patientId, session.doctorId))
+            {
+                return Forbid();
+            }
 
             await _bookService.ChangeBookStatus(request.id, request.newStatus);
             return Ok();
@@ -100,6 +110,11 @@ namespace OnlineClinic.Controllers
         [HttpPut("AddSessionReport")]
         public async Task<ActionResult> AddSessionReport(CreateReportDTO request)
         {
+            BookSessionDTO session = await _bookService.GetSessionById(request.sessionId);
+            if (!httpRequestHelper.IsSelfOrAdmin(session.doctorId))
+            {
+                return Forbid();
+            }
 
             await _bookService.DoctorCreateReport(request);
             return Ok();
@@ -108,6 +123,12 @@ namespace OnlineClinic.Controllers
         [HttpGet("GetPatientReports")]
         public async Task<ActionResult<ResultUserReportsDTO>> GetPatientReports(string? patientId)
         {
+            // the patient, the doctors the patient booked, or an admin
+            var doctorIds = (await _bookService.GetBookSessionByPatientId(patientId, null)).Select(b => b.doctorId);
+            if (!httpRequestHelper.IsSelfOrAdmin(doctorIds.Append(patientId).ToArray()))
+            {
+                return Forbid();
+            }
 
             ResultUserReportsDTO result = await _bookService.GetPatientReportByPatientId(patientId);
             return Ok(result);
@@ -116,6 +137,11 @@ namespace OnlineClinic.Controllers
         [HttpGet("GetReportBySessionId")]
         public async Task<ActionResult<PatientSessionReportDTO>> GetReport(int sessionId)
         {
+            BookSessionDTO session = await _bookService.GetSessionById(sessionId);
+            if (!httpRequestHelper.IsSelfOrAdmin(session.patientId, session.doctorId))
+            {
+                return Forbid();
+            }
 
             PatientSessionReportDTO result = await _bookService.GetReportBySessionId(sessionId);
             return Ok(result);

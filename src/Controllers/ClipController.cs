@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Hosting;
@@ -22,6 +23,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpPost]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> Create([FromForm] CreateClipDTO request)
         {
             await _ClipService.Create(request);
@@ -41,6 +43,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpDelete]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> Delete(int clipId)
         {
             await _ClipService.Delete(clipId);
@@ -48,6 +51,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpPost("Update")]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> Edit([FromForm] ClipDTO request)
         {
             await _ClipService.Edit(request);

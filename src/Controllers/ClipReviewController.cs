@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Hosting;
 using OnlineClinic.DTO.ReviewDTO;
@@ -33,6 +34,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpPut("ApproveReview")]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> ApproveReview(int reviewId)
         {
             await _reviewService.ApproveReview(reviewId);

@@ -87,20 +87,34 @@ namespace OnlineClinic.Controllers
         [Authorize]
         public async Task<ActionResult> UploadProfilePicture(IFormFile image, string doctorId)
         {
+            if (!httpRequestHelper.IsSelfOrAdmin(doctorId))
+            {
+                return Forbid();
+            }
             await _UserService.UploadProfilePicture(image, doctorId);
             return Ok();
         }
 
         [HttpGet("GetBookSessions")]
+        [Authorize]
         public async Task<ActionResult<List<BookSessionDTO>>> GetBookSession(string doctorId, BookStatus? status = null)
         {
+            if (!httpRequestHelper.IsSelfOrAdmin(doctorId))
+            {
+                return Forbid();
+            }
             var result = await _bookService.GetBookSessionByDoctorId(doctorId, status);
             return Ok(result);
         } 
 
         [HttpPut]
+        [Authorize]
         public async Task<ActionResult> UpdateDoctor(UpdateDoctorDTO doctorDTO)
         {
+            if (!httpRequestHelper.IsSelfOrAdmin(doctorDTO.id))
+            {
+                return Forbid();
+            }
             await _UserService.UpdateDoctor(doctorDTO);
             return Ok();
         }

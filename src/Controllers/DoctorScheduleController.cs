@@ -58,6 +58,10 @@ namespace OnlineClinic.Controllers
         [Authorize]
         public async Task<ActionResult> GenerateScheduling(RequestGenerateDTO request)
         {
+            if (!httpRequestHelper.IsSelfOrAdmin(request.doctorId))
+            {
+                return Forbid();
+            }
             _service.GenerateScheduling(request.doctorId, request.untilDay);
             return Ok();
         }

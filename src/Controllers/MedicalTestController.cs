@@ -1,7 +1,9 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using OnlineClinic.DTO;
 using OnlineClinic.DTO.MedicalTestDTOs;
+using OnlineClinic.Entities;
 using OnlineClinic.Interfaces;
 using OnlineClinic.Services;
 
@@ -35,6 +37,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpPost]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> CreateTest(CreateTestDTO requestDTO)
         {
             await _TestService.CreateTest(requestDTO);
@@ -42,6 +45,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpPut]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> UpdateTest(MedicalTestDTO requestDTO)
         {
             await _TestService.Update(requestDTO);
@@ -66,6 +70,7 @@ namespace OnlineClinic.Controllers
 
 
         [HttpDelete]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> DeleteTest(Guid testId)
         {
             await _TestService.DeleteTest(testId);
@@ -73,6 +78,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpDelete("DeleteRange")]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> DeleteRange(int rangeId)
         {
             _TestService.RemoveRange(rangeId);

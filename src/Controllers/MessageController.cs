@@ -42,6 +42,7 @@ namespace OnlineClinic.Controllers
 
 
         [HttpGet]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult<List<MessageDTO>>> GetAll()
         {
             var result = await _MessageService.GetAll();
@@ -49,6 +50,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpGet("GetById")]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult<MessageDTO>> GetById(int messageId)
         {
             var result = await _MessageService.GetById(messageId);

@@ -1,6 +1,8 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using OnlineClinic.DTO.TestQuestionDTOs;
+using OnlineClinic.Entities;
 using OnlineClinic.Interfaces;
 using OnlineClinic.Services;
 
@@ -19,6 +21,7 @@ namespace OnlineClinic.Controllers
 
 
         [HttpPost]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> CreateQuestion(CreateQuestionDTO request)
         {
             await _QuestionService.CreateQuestion(request);
@@ -34,6 +37,7 @@ namespace OnlineClinic.Controllers
 
 
         [HttpPut]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> UpdateQuestion(QuestionDTO request)
         {
             await _QuestionService.UpdateQuestion(request);
@@ -55,6 +59,7 @@ namespace OnlineClinic.Controllers
         }
 
         [HttpDelete]
+        [Authorize(Roles = nameof(UserType.Admin))]
         public async Task<ActionResult> DeleteQuestion(int questionId)
         {
             _QuestionService.DeleteQuestion(questionId);

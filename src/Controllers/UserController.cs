@@ -34,6 +34,11 @@ namespace OnlineClinic.Controllers
       [HttpPost]
       public async Task<ActionResult<ResultSignInDTO>> CreateUser(CreateUserDTO requestDTO)
       {
+         // an admin is made by an admin, but for the first one
+         if (requestDTO.type == UserType.Admin && !User.IsInRole(nameof(UserType.Admin)) && userService.GetAllUsers(UserType.Admin).Any())
+         {
+            return Forbid();
+         }
          var result = await userService.CreateUser(requestDTO);
          return Ok(result);
       }
@@ -54,8 +59,13 @@ namespace OnlineClinic.Controllers
       
 
       [HttpGet("GetUserById")]
+      [Authorize]
       public async Task<ActionResult<UserDTO>> GetUser(string id)
       {
+         if (!httpRequestHelper.IsSelfOrAdmin(id))
+         {
+            return Forbid();
+         }
          var result = await userService.GetUserDTO(id);
          return Ok(result);
       }
@@ -81,6 +91,7 @@ namespace OnlineClinic.Controllers
 
       
       [HttpGet("GetAll")]
+      [Authorize(Roles = nameof(UserType.Admin))]
       public async Task<ActionResult<List<UserDTO>>> GetAllUsers(UserType? type)
       {
          var users = userService.GetAllUsers(type);
@@ -138,25 +149,33 @@ namespace OnlineClinic.Controllers
       }
 
       [HttpGet("AnonymousUser/GetAll")]
+      [Authorize(Roles = nameof(UserType.Admin))]
       public async Task<ActionResult<AnonymousUser>> GetAll()
       {
          var result = await _anonymousUserService.GetAll();
          return Ok(result);
       }
       [HttpPut]
+      [Authorize]
       public async Task<ActionResult> UpdateUser(UpdateUserDTO request)
       {
+         if (!httpRequestHelper.IsSelfOrAdmin(request.id))
+         {
+            return Forbid();
+         }
          await userService.UpdateUser(request);
          return Ok();
       }
 
       [HttpPut("ChangeStatus")]
+      [Authorize(Roles = nameof(UserType.Admin))]
       public async Task<ActionResult> ChangeStatus(string email ,userStatus status)
       {
          await userService.ChangeStatus(email , status);
          return Ok();
       }
       [HttpDelete]
+      [Authorize(Roles = nameof(UserType.Admin))]
       public async Task<ActionResult> Block(string userId)
       {
          await userService.BlockUser(userId);

@@ -1,3 +1,5 @@
+using OnlineClinic.Entities;
+
 namespace OnlineClinic.Helpers
 {
     public class HttpRequestHelper
@@ -24,6 +26,12 @@ namespace OnlineClinic.Helpers
         /// Recomputed on each read, so the token is parsed again every time.
         /// </summary>
         public string CurrentUserId => SecurityJwt.GetUserIdByAccessToken(GetUserAccessToken());
+
+        /// <summary>
+        /// True when the signed-in user is one of the given users or an admin.
+        /// </summary>
+        public bool IsSelfOrAdmin(params string[] userIds) =>
+            userIds.Contains(CurrentUserId) || HttpContextAccessor.HttpContext.User.IsInRole(nameof(UserType.Admin));
 
     }
 }

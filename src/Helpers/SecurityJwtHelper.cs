@@ -22,11 +22,11 @@ namespace OnlineClinic.Helpers
 
         public SymmetricSecurityKey SigningKey => new SymmetricSecurityKey(Encoding.UTF8.GetBytes(_settings.Secret));
 
-        public string GenerateAccessToken(string userId, DateTime expires)
+        public string GenerateAccessToken(string userId, string role, DateTime expires)
         {
             return _handler.CreateToken(new SecurityTokenDescriptor
             {
-                Subject = new ClaimsIdentity(new[] { new Claim(UserIdClaim, userId) }),
+                Subject = new ClaimsIdentity(new[] { new Claim(UserIdClaim, userId), new Claim(ClaimTypes.Role, role) }),
                 Expires = expires,
                 SigningCredentials = new SigningCredentials(SigningKey, SecurityAlgorithms.HmacSha256)
             });

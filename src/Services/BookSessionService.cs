@@ -33,6 +33,10 @@ namespace OnlineClinic.Services
         public async Task Create(CreateBookSessionDTO sessionDTO, string patientId)
         {
             BookSession entity = sessionDTO.GetEntity();
+            if (_Repo.GetAll(b => b.DoctorId == entity.DoctorId && b.StartDateTime == entity.StartDateTime && b.Status == BookStatus.Active).Value.Any())
+            {
+                throw new Exception("This time is already booked");
+            }
             entity.PatientId = patientId;
             entity.SessionName = Guid.NewGuid().ToString("N");
             _Repo.Insert(entity);
@@ -59,9 +63,11 @@ namespace OnlineClinic.Services
         private List<BookSessionDTO> GetDTOs(Expression<Func<BookSession, bool>> filter)
             => GetEntities(filter).OrderBy(b => b.StartDateTime).Select(b => BookSessionDTO.GetDTO(b)).ToList();
 
-        private BookSession GetEntity(int sessionId)
+        // a read that is not tracked leaves the session's report free to be replaced in the same request
+        private BookSession GetEntity(int sessionId, bool tracked = true)
         {
-            BookSession entity = GetEntities(b => b.Id == sessionId).FirstOrDefault();
+            var query = _Repo.GetAll(b => b.Id == sessionId, null, Includes).Value;
+            BookSession entity = (tracked ? query : query.AsNoTracking()).FirstOrDefault();
             if (entity == null)
             {
                 throw new Exception("Book session not found");
@@ -78,7 +84,7 @@ namespace OnlineClinic.Services
         public async Task<List<BookSessionDTO>> GetAllBookSession(BookStatus? status)
             => GetDTOs(b => status == null || b.Status == status);
 
-        public async Task<BookSessionDTO> GetSessionById(int sessionId) => BookSessionDTO.GetDTO(GetEntity(sessionId));
+        public async Task<BookSessionDTO> GetSessionById(int sessionId) => BookSessionDTO.GetDTO(GetEntity(sessionId, tracked: false));
 
         public async Task ChangeBookStatus(int id, BookStatus status)
         {
@@ -186,8 +192,17 @@ namespace OnlineClinic.Services
                 .Where(b => !reminded(b));
             foreach (var session in sessions)
             {
-                await SendEmail(session.Patient.Email, "Session reminder", userBody(session.Patient.UserName, session.Doctor.UserName, session.StartDateTime));
-                await SendEmail(session.Doctor.Email, "Session reminder", doctorBody(session.Patient.UserName, session.Doctor.UserName, session.StartDateTime));
+                // an address that cannot be mailed holds up no other session's reminder
+                try
+                {
+                    await SendEmail(session.Patient.Email, "Session reminder", userBody(session.Patient.UserName, session.Doctor.UserName, session.StartDateTime));
+                    await SendEmail(session.Doctor.Email, "Session reminder", doctorBody(session.Patient.UserName, session.Doctor.UserName, session.StartDateTime));
+                }
+                catch (Exception ex)
+                {
+                    _Logger.LogError(ex, "Session Reminder Failed {@BookSessionId} {@Timestamp}", session.Id, DateTime.UtcNow);
+                    continue;
+                }
                 markReminded(session);
                 _Repo.Update(session);
                 _Repo.Save();

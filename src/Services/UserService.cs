@@ -96,7 +96,7 @@ namespace OnlineClinic.Services
             DateTime expires = DateTime.UtcNow.AddDays(7);
             return new ResultSignInDTO
             {
-                authToken = _securityJwt.GenerateAccessToken(user.Id, expires),
+                authToken = _securityJwt.GenerateAccessToken(user.Id, user.userType.ToString(), expires),
                 expiresIn = expires,
                 userType = user.userType.ToString(),
                 userName = user.UserName,
