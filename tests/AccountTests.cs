@@ -22,6 +22,13 @@ public class AccountTests : ApiTest
         var user = await Ok(Get, "User/GetUserByToken", token: result.GetProperty("authToken").GetString());
         Assert.Equal(email, user.GetProperty("email").GetString());
         Assert.Equal(userStatus.Active, (userStatus)user.GetProperty("status").GetInt32());
+        Assert.False(Db(db => db.Users.Single(u => u.Email == email).EmailConfirmed));
+
+        var admin = await Admin();
+        var second = new { userName = "Admin Two", password = Password, email = NewEmail(), type = UserType.Admin };
+        await Denied(Post, "User", second);
+        await Denied(Post, "User", second, result.GetProperty("authToken").GetString());
+        Assert.Equal("Admin", (await Ok(Post, "User", second, admin.Token)).GetProperty("userType").GetString());
     }
 
     [Fact]
@@ -52,13 +59,18 @@ public class AccountTests : ApiTest
         await SignIn(user.Email, Password);
         await Refused(Post, "User/Signin", new { email = user.Email, password = "Wr0ng!pass" });
 
-        await Ok(Put, $"User/ChangeStatus?email={user.Email}&status=Block");
+        var admin = await Admin();
+        await Denied(Put, $"User/ChangeStatus?email={user.Email}&status=Block");
+        await Denied(Put, $"User/ChangeStatus?email={user.Email}&status=Block", token: user.Token);
+        await Ok(Put, $"User/ChangeStatus?email={user.Email}&status=Block", token: admin.Token);
         await Refused(Post, "User/Signin", new { email = user.Email, password = Password });
-        await Ok(Put, $"User/ChangeStatus?email={user.Email}&status=Active");
+        await Ok(Put, $"User/ChangeStatus?email={user.Email}&status=Active", token: admin.Token);
         await SignIn(user.Email, Password);
 
-        await Ok(Delete, $"User?userId={user.Id}");
-        var stored = await Ok(Get, $"User/GetUserById?id={user.Id}");
+        await Denied(Delete, $"User?userId={user.Id}");
+        await Denied(Delete, $"User?userId={user.Id}", token: user.Token);
+        await Ok(Delete, $"User?userId={user.Id}", token: admin.Token);
+        var stored = await Ok(Get, $"User/GetUserById?id={user.Id}", token: admin.Token);
         Assert.Equal(userStatus.Block, (userStatus)stored.GetProperty("status").GetInt32());
         await Refused(Post, "User/Signin", new { email = user.Email, password = Password });
     }
@@ -71,10 +83,11 @@ public class AccountTests : ApiTest
         var bytes = Encoding.ASCII.GetBytes("picture-" + user.Id);
 
         await Ok(Post, "User/UploadProfilePicture", Picture(bytes), user.Token);
-        var url = (await Ok(Get, $"User/GetUserById?id={user.Id}")).GetProperty("imageUrl").GetString();
+        var url = (await Ok(Get, $"User/GetUserById?id={user.Id}", token: user.Token)).GetProperty("imageUrl").GetString();
         Assert.Equal(bytes, await Client.GetByteArrayAsync("/" + url));
 
-        await Ok(Post, $"Doctor/UploadProfilePicture?doctorId={doctor.Id}", Picture(bytes), user.Token);
+        await Denied(Post, $"Doctor/UploadProfilePicture?doctorId={doctor.Id}", Picture(bytes), user.Token);
+        await Ok(Post, $"Doctor/UploadProfilePicture?doctorId={doctor.Id}", Picture(bytes), doctor.Token);
         var doctorUrl = (await Ok(Get, $"Doctor?doctorId={doctor.Id}")).GetProperty("imageUrl").GetString();
         Assert.Equal(bytes, await Client.GetByteArrayAsync("/" + doctorUrl));
     }
@@ -91,10 +104,14 @@ public class AccountTests : ApiTest
     {
         var doctor = await NewUser(UserType.Doctor);
         var patient = await NewUser(UserType.Patient);
-        var doctors = (await Ok(Get, "User/GetAll?type=Doctor")).EnumerateArray().ToList();
+        var admin = await Admin();
+        await Denied(Get, "User/GetAll");
+        await Denied(Get, "User/GetAll", token: patient.Token);
+        await Denied(Get, $"User/GetUserById?id={doctor.Id}", token: patient.Token);
+        var doctors = (await Ok(Get, "User/GetAll?type=Doctor", token: admin.Token)).EnumerateArray().ToList();
         Assert.All(doctors, d => Assert.Equal("Doctor", d.GetProperty("type").GetString()));
         Assert.Contains(doctors, d => d.GetProperty("id").GetString() == doctor.Id);
-        var all = (await Ok(Get, "User/GetAll")).EnumerateArray().Select(u => u.GetProperty("id").GetString()).ToList();
+        var all = (await Ok(Get, "User/GetAll", token: admin.Token)).EnumerateArray().Select(u => u.GetProperty("id").GetString()).ToList();
         Assert.Contains(patient.Id, all);
         Assert.Contains(doctor.Id, all);
     }
@@ -122,6 +139,7 @@ public class AccountTests : ApiTest
         await Refused(Post, "User/ConfirmCode", new { email = user.Email, code = wrong, password = Password });
         var confirmed = await Ok(Post, "User/ConfirmCode", new { email = user.Email, code, password = Password });
         Assert.False(string.IsNullOrEmpty(confirmed.GetProperty("authToken").GetString()));
+        Assert.True(Db(db => db.Users.Single(u => u.Id == user.Id).EmailConfirmed));
 
         await Refused(Post, "User/ChangePassword", new { userEmail = user.Email, confirmCode = wrong, newPassword = "N3w!pass" });
         await Ok(Post, "User/ChangePassword", new { userEmail = user.Email, confirmCode = code, newPassword = "N3w!pass" });
@@ -140,7 +158,8 @@ public class AccountTests : ApiTest
         var signIn = await Ok(Get, $"User/AnonymousUser?phone={phone}");
         var user = await Ok(Get, "User/GetUserByToken", token: signIn.GetProperty("authToken").GetString());
         Assert.Equal(phone, user.GetProperty("phoneNumber").GetString());
-        Assert.Contains((await Ok(Get, "User/AnonymousUser/GetAll")).EnumerateArray(),
+        await Denied(Get, "User/AnonymousUser/GetAll");
+        Assert.Contains((await Ok(Get, "User/AnonymousUser/GetAll", token: (await Admin()).Token)).EnumerateArray(),
             a => a.GetProperty("phoneNumber").GetString() == phone);
     }
 
@@ -148,14 +167,21 @@ public class AccountTests : ApiTest
     public async Task Update_StoresUserAndDoctorProfiles()
     {
         var user = await NewUser(UserType.Patient);
-        await Ok(Put, "User", new { id = user.Id, name = "New Name", gender = GenderType.male, country = "EG", job = "teacher" });
-        var stored = await Ok(Get, $"User/GetUserById?id={user.Id}");
+        var other = await NewUser(UserType.Patient);
+        var update = new { id = user.Id, name = "New Name", gender = GenderType.male, country = "EG", job = "teacher" };
+        await Denied(Put, "User", update);
+        await Denied(Put, "User", update, other.Token);
+        await Ok(Put, "User", update, user.Token);
+        var stored = await Ok(Get, $"User/GetUserById?id={user.Id}", token: user.Token);
         Assert.Equal("New Name", stored.GetProperty("name").GetString());
         Assert.Equal("EG", stored.GetProperty("country").GetString());
         Assert.Equal("teacher", stored.GetProperty("job").GetString());
 
         var doctor = await NewUser(UserType.Doctor);
-        await Ok(Put, "Doctor", new { id = doctor.Id, name = "Dr New", doctorExperiences = "ten years", doctorSpecialty = Specialty.Psychologist });
+        var doctorUpdate = new { id = doctor.Id, name = "Dr New", doctorExperiences = "ten years", doctorSpecialty = Specialty.Psychologist };
+        await Denied(Put, "Doctor", doctorUpdate);
+        await Denied(Put, "Doctor", doctorUpdate, other.Token);
+        await Ok(Put, "Doctor", doctorUpdate, (await Admin()).Token);
         var storedDoctor = await Ok(Get, $"Doctor?doctorId={doctor.Id}");
         Assert.Equal("Dr New", storedDoctor.GetProperty("name").GetString());
         Assert.Equal("ten years", storedDoctor.GetProperty("doctorExperiences").GetString());
@@ -166,7 +192,7 @@ public class AccountTests : ApiTest
     {
         var doctor = await NewUser(UserType.Doctor);
         var start = DateTime.Today.AddYears(-10).AddDays(-1);
-        await Ok(Put, "Doctor", new { id = doctor.Id, name = "Dr Filter", gender = GenderType.female, doctorStartExperience = start, doctorSpecialty = Specialty.Psychologist });
+        await Ok(Put, "Doctor", new { id = doctor.Id, name = "Dr Filter", gender = GenderType.female, doctorStartExperience = start, doctorSpecialty = Specialty.Psychologist }, doctor.Token);
         var first = await NewUser(UserType.Patient);
         var second = await NewUser(UserType.Patient);
         await Ok(Post, "Doctor/RateDoctor", new { doctorId = doctor.Id, rate = 4 }, first.Token);
@@ -188,14 +214,18 @@ public class AccountTests : ApiTest
         var email = NewEmail();
         await Ok(Post, "Message", new { email, name = "Visitor", title = "Question", body = "When are you open?" });
         Assert.Contains("Visitor", (await Mail(email, "Your message have been recieved")).HtmlBody);
-        var message = (await Ok(Get, "Message")).EnumerateArray().Single(m => m.GetProperty("email").GetString() == email);
-        var byId = await Ok(Get, $"Message/GetById?messageId={message.GetProperty("id").GetInt32()}");
+        var admin = await Admin();
+        await Denied(Get, "Message");
+        var message = (await Ok(Get, "Message", token: admin.Token)).EnumerateArray().Single(m => m.GetProperty("email").GetString() == email);
+        await Denied(Get, $"Message/GetById?messageId={message.GetProperty("id").GetInt32()}");
+        var byId = await Ok(Get, $"Message/GetById?messageId={message.GetProperty("id").GetInt32()}", token: admin.Token);
         Assert.Equal("When are you open?", byId.GetProperty("body").GetString());
 
         var patient = await NewUser(UserType.Patient, "Patient Writer");
         await Ok(Post, "Message/CreateByUser", new { title = "Help", body = "I need help" }, patient.Token);
         await Mail(patient.Email, "Your message have been recieved");
-        Assert.Contains((await Ok(Get, "Message")).EnumerateArray(), m => m.GetProperty("name").GetString() == "Patient Writer");
+        await Denied(Get, "Message", token: patient.Token);
+        Assert.Contains((await Ok(Get, "Message", token: admin.Token)).EnumerateArray(), m => m.GetProperty("name").GetString() == "Patient Writer");
         var doctor = await NewUser(UserType.Doctor);
         await Refused(Post, "Message/CreateByUser", new { title = "Help", body = "x" }, doctor.Token);
     }

@@ -5,7 +5,9 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
+using OnlineClinic.DAL;
 using OnlineClinic.Entities;
 using Xunit;
 
@@ -75,6 +77,13 @@ public abstract class ApiTest
         return text.Length == 0 ? default : JsonDocument.Parse(text).RootElement.Clone();
     }
 
+    /// <summary>A caller the action does not let in: no token, or not the owner nor an admin.</summary>
+    protected async Task Denied(HttpMethod method, string url, object body = null, string token = null)
+    {
+        var response = await Call(method, url, body, token);
+        Assert.Contains(response.StatusCode, new[] { HttpStatusCode.Unauthorized, HttpStatusCode.Forbidden });
+    }
+
     /// <summary>A refusal thrown by a service, answered by the exception middleware.</summary>
     protected async Task Refused(HttpMethod method, string url, object body = null, string token = null)
     {
@@ -90,6 +99,17 @@ public abstract class ApiTest
         var email = NewEmail();
         var signIn = await Ok(Post, "User", new { userName = name, password = Password, email, type, gender = GenderType.female });
         return await AccountOf(signIn.GetProperty("authToken").GetString(), email, name);
+    }
+
+    private static Account admin;
+
+    /// <summary>The first admin, which needs no token; the test database starts empty.</summary>
+    protected async Task<Account> Admin() => admin ??= await NewUser(UserType.Admin, "Test Admin");
+
+    protected T Db<T>(Func<OC_DBContext, T> read)
+    {
+        using var scope = Factory.Services.CreateScope();
+        return read(scope.ServiceProvider.GetRequiredService<OC_DBContext>());
     }
 
     protected async Task<Account> AccountOf(string token, string email, string name)

@@ -28,7 +28,7 @@ public class BookingTests : ApiTest
     public async Task Book_MailsBothAndTakesTheSlotOffTheOffer()
     {
         var doctor = await NewUser(UserType.Doctor, "Dr Slot");
-        var patient = await NewUser(UserType.Patient, "Patient Slot");
+        var patient = await NewUser(UserType.Patient, "Patient <b>Slot</b>");
         var day = DateTime.Today.AddDays(2);
         await Ok(Post, "WeekSchedule", new { dayNumber = ScheduleTests.DayNumber(day), hour = 10, minute = 0, minutesDuration = 45 }, doctor.Token);
         var start = day.AddHours(10);
@@ -36,8 +36,11 @@ public class BookingTests : ApiTest
             s => s.GetProperty("start").GetDateTime() == start);
 
         await Ok(Post, "BookSession", Booking(doctor, start), patient.Token);
+        await Refused(Post, "BookSession", Booking(doctor, start), (await NewUser(UserType.Patient)).Token);
         Assert.Contains("Dr Slot", (await Mail(patient.Email, "Session booked")).HtmlBody);
-        Assert.Contains("Patient Slot", (await Mail(doctor.Email, "Session booked")).HtmlBody);
+        var doctorMail = (await Mail(doctor.Email, "Session booked")).HtmlBody;
+        Assert.Contains("Patient &lt;b&gt;Slot&lt;/b&gt;", doctorMail);
+        Assert.DoesNotContain("<b>", doctorMail);
         Assert.DoesNotContain(ScheduleTests.Slots(await Ok(Get, $"DoctorSchedule/GetDoctorScheduleBydoctorId?doctorId={doctor.Id}")),
             s => s.GetProperty("start").GetDateTime() == start);
         Assert.DoesNotContain(ScheduleTests.Slots(await Ok(Post, "DoctorSchedule/GetDoctorScheduleByDay", new { doctorId = doctor.Id, day = day.Day, month = day.Month, year = day.Year })),
@@ -67,6 +70,7 @@ public class BookingTests : ApiTest
     public async Task Lists_FilterByOwnerAndStatus()
     {
         var (doctor, patient, id, start) = await Booked();
+        await Denied(Get, $"BookSession?bookSessionId={id}", token: (await NewUser(UserType.Patient)).Token);
         var session = await Ok(Get, $"BookSession?bookSessionId={id}", token: patient.Token);
         Assert.Equal("Dr Booked", session.GetProperty("doctorName").GetString());
         Assert.Equal("Patient Booked", session.GetProperty("patientName").GetString());
@@ -76,10 +80,13 @@ public class BookingTests : ApiTest
         Assert.Single((await Ok(Get, "BookSession/GetAllBookSessionByDoctor?status=Active", token: doctor.Token)).EnumerateArray());
         Assert.Empty((await Ok(Get, "BookSession/GetAllBookSessionByDoctor?status=End", token: doctor.Token)).EnumerateArray());
         Assert.Single((await Ok(Get, "BookSession/GetAllBookSessionByPatient", token: patient.Token)).EnumerateArray());
-        Assert.Single((await Ok(Get, $"Doctor/GetBookSessions?doctorId={doctor.Id}&status=Active")).EnumerateArray());
-        Assert.Contains((await Ok(Get, "BookSession/GetallBookSessions?status=Active", token: patient.Token)).EnumerateArray(),
+        await Denied(Get, $"Doctor/GetBookSessions?doctorId={doctor.Id}", token: patient.Token);
+        Assert.Single((await Ok(Get, $"Doctor/GetBookSessions?doctorId={doctor.Id}&status=Active", token: doctor.Token)).EnumerateArray());
+        await Denied(Get, "BookSession/GetallBookSessions", token: patient.Token);
+        var admin = await Admin();
+        Assert.Contains((await Ok(Get, "BookSession/GetallBookSessions?status=Active", token: admin.Token)).EnumerateArray(),
             b => b.GetProperty("id").GetInt32() == id);
-        Assert.DoesNotContain((await Ok(Get, "BookSession/GetallBookSessions?status=Cancel", token: patient.Token)).EnumerateArray(),
+        Assert.DoesNotContain((await Ok(Get, "BookSession/GetallBookSessions?status=Cancel", token: admin.Token)).EnumerateArray(),
             b => b.GetProperty("id").GetInt32() == id);
     }
 
@@ -87,6 +94,7 @@ public class BookingTests : ApiTest
     public async Task ChangeStatus_CancelMailsBoth()
     {
         var (doctor, patient, id, _) = await Booked();
+        await Denied(Put, "BookSession", new { id, newStatus = BookStatus.Cancel }, (await NewUser(UserType.Patient)).Token);
         await Ok(Put, "BookSession", new { id, newStatus = BookStatus.Cancel }, patient.Token);
         Assert.Equal(BookStatus.Cancel, (BookStatus)(await Ok(Get, $"BookSession?bookSessionId={id}", token: patient.Token)).GetProperty("status").GetInt32());
         await Mail(patient.Email, "Session cancelled");
@@ -113,16 +121,24 @@ public class BookingTests : ApiTest
     public async Task Report_StoredOncePerSessionAndListedForThePatient()
     {
         var (doctor, patient, id, _) = await Booked();
+        var other = await NewUser(UserType.Patient);
+        var birthDay = DateTime.Today.AddYears(-30).AddDays(1);
+        await Ok(Put, "User", new { id = patient.Id, name = "Patient Booked", birthDay }, patient.Token);
         await Refused(Get, $"BookSession/GetReportBySessionId?sessionId={id}", token: doctor.Token);
+        await Denied(Put, "BookSession/AddSessionReport", new { sessionId = id, mood = "low" }, patient.Token);
         await Ok(Put, "BookSession/AddSessionReport", new { sessionId = id, mood = "low", speech = "slow" }, doctor.Token);
         await Ok(Put, "BookSession/AddSessionReport", new { sessionId = id, mood = "better", speech = "slow" }, doctor.Token);
 
+        await Denied(Get, $"BookSession/GetReportBySessionId?sessionId={id}", token: other.Token);
         var report = await Ok(Get, $"BookSession/GetReportBySessionId?sessionId={id}", token: doctor.Token);
         Assert.Equal("better", report.GetProperty("mood").GetString());
         Assert.Equal("Dr Booked", report.GetProperty("doctorName").GetString());
 
+        await Denied(Get, $"BookSession/GetPatientReports?patientId={patient.Id}", token: other.Token);
+        await Denied(Get, $"BookSession/GetPatientReports?patientId={patient.Id}", token: (await NewUser(UserType.Doctor)).Token);
         var reports = await Ok(Get, $"BookSession/GetPatientReports?patientId={patient.Id}", token: doctor.Token);
         Assert.Equal("Patient Booked", reports.GetProperty("name").GetString());
+        Assert.Equal(29, reports.GetProperty("age").GetInt32());
         Assert.Equal(id, Assert.Single(reports.GetProperty("reports").EnumerateArray()).GetProperty("bookSessionId").GetInt32());
     }
 
@@ -139,9 +155,14 @@ public class BookingTests : ApiTest
         var clock = DateTime.UtcNow.AddHours(3);
         var ended = await Booked(new DateTime(clock.Year, clock.Month, clock.Day, clock.Hour, clock.Minute, 0).AddHours(-2));
         var soon = await Booked(new DateTime(clock.Year, clock.Month, clock.Day, clock.Hour, clock.Minute, 0).AddMinutes(30));
+        var typo = (await Ok(Post, "User", new { userName = "Typo", password = Password, email = "typo " + NewEmail(), type = UserType.Patient })).GetProperty("authToken").GetString();
+        await Call(Post, "BookSession", Booking(await NewUser(UserType.Doctor), soon.start), typo);
         var doctor = await NewUser(UserType.Doctor);
         await Ok(Post, "WeekSchedule", new { dayNumber = 1, hour = 8, minute = 0, minutesDuration = 30 }, doctor.Token);
         var generated = ScheduleTests.Slots(await Ok(Get, $"DoctorSchedule/GetDoctorScheduleBydoctorId?doctorId={doctor.Id}")).Count;
+        // a slot that no date can hold, stored before the hours were checked
+        var broken = await NewUser(UserType.Doctor);
+        Db(db => db.WeekSchedules.Add(new WeekSchedule { DoctorId = broken.Id, DayNumber = 1, Hour = 24, MinutesDuration = 30 }).Context.SaveChanges());
 
         var jobs = Factory.Services.GetServices<IHostedService>().OfType<BackgroundJobsService>().Single();
         jobs.refershDoctorsScheudles(null);

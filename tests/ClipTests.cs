@@ -28,7 +28,7 @@ public class ClipTests : ApiTest
         var audio = new ByteArrayContent(Audio);
         audio.Headers.ContentType = new MediaTypeHeaderValue("audio/mpeg");
         form.Add(audio, "audioFile", "calm.mp3");
-        await Ok(Post, "Clip", form);
+        await Ok(Post, "Clip", form, (await Admin()).Token);
         return (await Ok(Get, "Clip")).EnumerateArray().Single(c => c.GetProperty("title").GetString() == title);
     }
 
@@ -37,18 +37,22 @@ public class ClipTests : ApiTest
     {
         var clip = await NewClip();
         var id = clip.GetProperty("id").GetInt32();
+        var admin = (await Admin()).Token;
         Assert.Equal(Audio, await Client.GetByteArrayAsync("/" + clip.GetProperty("audioURL").GetString()));
         Assert.Equal(Cover, await Client.GetByteArrayAsync("/" + clip.GetProperty("coverURL").GetString()));
 
+        await Denied(Post, "Clip/Update", Form(("Id", id.ToString()), ("Title", "Anyone's")));
         await Ok(Post, "Clip/Update", Form(("Id", id.ToString()), ("Title", "Renamed " + id), ("Description", "Updated"), ("Text", "t"), ("VideoURL", "v"),
-            ("AudioURL", clip.GetProperty("audioURL").GetString())));
+            ("AudioURL", clip.GetProperty("audioURL").GetString())), admin);
         var updated = await Ok(Get, $"Clip/GetById?clipId={id}");
         Assert.Equal("Updated", updated.GetProperty("description").GetString());
         Assert.Equal(clip.GetProperty("audioURL").GetString(), updated.GetProperty("audioURL").GetString());
         Assert.Contains("Renamed " + id, (await Ok(Get, "Clip/GetClipNames")).EnumerateArray().Select(n => n.GetString()));
         Assert.Equal("done", await (await Call(Post, "Clip/UploadImg", "image")).Content.ReadAsStringAsync());
 
-        await Ok(Delete, $"Clip?clipId={id}");
+        await Denied(Delete, $"Clip?clipId={id}");
+        await Denied(Delete, $"Clip?clipId={id}", token: (await NewUser(UserType.Patient)).Token);
+        await Ok(Delete, $"Clip?clipId={id}", token: admin);
         Assert.DoesNotContain((await Ok(Get, "Clip")).EnumerateArray(), c => c.GetProperty("id").GetInt32() == id);
         Assert.DoesNotContain("Renamed " + id, (await Ok(Get, "Clip/GetClipNames")).EnumerateArray().Select(n => n.GetString()));
     }
@@ -76,7 +80,8 @@ public class ClipTests : ApiTest
         var review = (await Ok(Get, "ClipReview/GetAll?approved=false")).EnumerateArray().Single(r => r.GetProperty("review").GetString() == text);
         Assert.Contains((await Ok(Get, "ClipReview/GetAll")).EnumerateArray(), r => r.GetProperty("review").GetString() == text);
 
-        await Ok(Put, $"ClipReview/ApproveReview?reviewId={review.GetProperty("reviewId").GetInt32()}");
+        await Denied(Put, $"ClipReview/ApproveReview?reviewId={review.GetProperty("reviewId").GetInt32()}");
+        await Ok(Put, $"ClipReview/ApproveReview?reviewId={review.GetProperty("reviewId").GetInt32()}", token: (await Admin()).Token);
         Assert.Equal(text, Assert.Single((await Ok(Get, $"ClipReview/GetByClip?clipId={id}&category=text")).EnumerateArray()).GetProperty("review").GetString());
         Assert.Empty((await Ok(Get, $"ClipReview/GetByClip?clipId={id}&category=audio")).EnumerateArray());
         Assert.DoesNotContain((await Ok(Get, "ClipReview/GetAll?approved=false")).EnumerateArray(), r => r.GetProperty("review").GetString() == text);

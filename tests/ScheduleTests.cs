@@ -30,6 +30,9 @@ public class ScheduleTests : ApiTest
 
         await Refused(Post, "WeekSchedule", slot, doctor.Token);
         await Refused(Post, "WeekSchedule", new { dayNumber = DayNumber(day), hour = 9, minute = 50, minutesDuration = 30 }, doctor.Token);
+        await Ok(Post, "WeekSchedule", new { dayNumber = DayNumber(day), hour = 10, minute = 50, minutesDuration = 30 }, doctor.Token);
+        await Ok(Post, "WeekSchedule", new { dayNumber = DayNumber(day), hour = 12, minute = 50, minutesDuration = 30 }, doctor.Token);
+        await Refused(Post, "WeekSchedule", new { dayNumber = DayNumber(day), hour = 13, minute = 5, minutesDuration = 10 }, doctor.Token);
         var patient = await NewUser(UserType.Patient);
         await Refused(Post, "WeekSchedule", new { dayNumber = 1, hour = 8, minute = 0, minutesDuration = 30 }, patient.Token);
         await Refused(Get, $"WeekSchedule/GetDoctorSchedule/{patient.Id}");
@@ -45,6 +48,9 @@ public class ScheduleTests : ApiTest
         Assert.Equal(2, Assert.Single(monday).GetProperty("dayNumber").GetInt32());
 
         await Ok(Delete, $"WeekSchedule?id={monday[0].GetProperty("id").GetInt32()}", token: doctor.Token);
+        await Ok(Post, "WeekSchedule", new { dayNumber = 2, hour = 9, minute = 0, minutesDuration = 30 }, doctor.Token);
+        var again = Slots(await Ok(Get, "WeekSchedule/GetDoctorScheduleByDay?dayNumber=2", token: doctor.Token));
+        await Ok(Delete, $"WeekSchedule?id={Assert.Single(again).GetProperty("id").GetInt32()}", token: doctor.Token);
         var left = Slots(await Ok(Get, $"WeekSchedule/GetDoctorSchedule/{doctor.Id}"));
         Assert.Equal(3, Assert.Single(left).GetProperty("dayNumber").GetInt32());
         Assert.DoesNotContain(Slots(await Ok(Get, $"DoctorSchedule/GetDoctorScheduleBydoctorId?doctorId={doctor.Id}")),
@@ -92,6 +98,7 @@ public class ScheduleTests : ApiTest
             .Single(s => s.GetProperty("id").GetInt32() == slotId).GetProperty("isCanceled").GetBoolean());
 
         var before = Slots(await Ok(Get, $"DoctorSchedule/GetDoctorScheduleBydoctorId?doctorId={doctor.Id}")).Count;
+        await Denied(Post, "DoctorSchedule", new { doctorId = doctor.Id, untilDay = 60 }, other.Token);
         await Ok(Post, "DoctorSchedule", new { doctorId = doctor.Id, untilDay = 60 }, doctor.Token);
         var after = Slots(await Ok(Get, $"DoctorSchedule/GetDoctorScheduleBydoctorId?doctorId={doctor.Id}"));
         Assert.True(after.Count > before, $"{after.Count} slots after, {before} before");
