@@ -102,7 +102,6 @@ namespace OnlineClinic.Controllers
       public async Task<passwordDTO> GetPassword(string nonce, string password)
       {
          DateTimeOffset now = DateTime.UtcNow;
-         now.ToUnixTimeSeconds();
          var created = now.ToUnixTimeSeconds().ToString();
          var encrypt = nonce + created + password;
          SHA1 sha1Hash = SHA1.Create();

@@ -19,7 +19,7 @@ namespace OnlineClinic.Helpers
         /// </summary>
         public string GetUserAccessToken()
         {
-            var authHeader = (String)HttpContextAccessor.HttpContext.Request.Headers["Authorization"];
+            string authHeader = HttpContextAccessor.HttpContext.Request.Headers["Authorization"];
             return authHeader.Split(" ")[1];
         }
         /// <summary>

@@ -62,8 +62,7 @@ namespace OnlineClinic.Services
 		public async Task<ClipDTO> GetById(int id)
 		{
 			var entity = _Repo.GetById(id);
-			var result = ClipDTO.GetDTO(entity);
-			return result;
+			return ClipDTO.GetDTO(entity);
 		}
 
 		public async Task Edit(ClipDTO clip)
@@ -83,8 +82,7 @@ namespace OnlineClinic.Services
 
 		public async Task<List<ClipDTO>> GetAll()
 		{
-			var entities = _Repo.GetAll(c => c.IsDeleted == false).Value.Select(c => ClipDTO.GetDTO(c)).ToList();
-			return entities;
+			return _Repo.GetAll(c => c.IsDeleted == false).Value.Select(c => ClipDTO.GetDTO(c)).ToList();
 		}
 
 
@@ -102,8 +100,7 @@ namespace OnlineClinic.Services
 
 		public async Task<List<string>> GetClipNames()
 		{
-			var result = _Repo.GetAll(c => c.IsDeleted == false).Value.Select(c => c.Title).ToList();
-			return result;
+			return _Repo.GetAll(c => c.IsDeleted == false).Value.Select(c => c.Title).ToList();
 		}
 
 		public async Task UpdateRate(int id, ClipCategory category, double rate)

@@ -31,8 +31,7 @@ namespace OnlineClinic.Services
 
         private async Task<double> CaculateRate(string doctorId)
         {
-            double rate = _Repo.GetAll(dr => dr.DoctorId == doctorId).Value.Average(rc => rc.Rate);
-            return rate;
+            return _Repo.GetAll(dr => dr.DoctorId == doctorId).Value.Average(rc => rc.Rate);
         }
     }
 }

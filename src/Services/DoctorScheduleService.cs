@@ -70,9 +70,6 @@ namespace OnlineClinic.Services
             DeleteSchedule(doctorId);
             var weekSchedules = _RepoWeekSchedule.GetAll(ws=>ws.DoctorId==doctorId).Value.ToList();
             var today = DateTime.Today;
-            var year = today.Year;
-            var month = today.Month;
-            var day = today.Day;
             // Iterate through the next TotalDays (including today)
             for (int i = 0; i < totalDays; i++)
             {

@@ -68,8 +68,7 @@ namespace OnlineClinic.Services
 			{
 				throw new Exception("Result not found");
 			}
-			var result = TestResultDTO.GetDTO(range);
-			return result;
+			return TestResultDTO.GetDTO(range);
 
 		}
 

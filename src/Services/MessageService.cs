@@ -71,15 +71,13 @@ namespace OnlineClinic.Services
 
         public async Task<List<MessageDTO>> GetAll()
         {
-            List<MessageDTO> messages= _Repo.GetAll().Value.Select(m => new MessageDTO().GetDTO(m)).ToList();
-            return messages;
+            return _Repo.GetAll().Value.Select(m => new MessageDTO().GetDTO(m)).ToList();
         }
 
         public async Task<MessageDTO> GetById(int MessageId)
         {
             Message message = _Repo.GetById(MessageId);
-            MessageDTO result = new MessageDTO().GetDTO(message);
-            return result;
+            return new MessageDTO().GetDTO(message);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace OnlineClinic.Services
                 .Include(a => a.Question)
                 .OrderBy(a => a.QuestionId).GroupBy(a => a.Question);
 
-            var result = query.ToList().
+            return query.ToList().
                 Select(a => new QuestionDTO
                 {
                     id = a.Select(b => b.QuestionId).First(),
@@ -60,7 +60,6 @@ namespace OnlineClinic.Services
                     questionAR = a.Select(e => e.Question.QuestionAR).First(),
                     answers = a.Select(r => AnswerDTO.GetDTO(r)).ToList(),
                 }).ToList();
-            return result;
         }
 
 
@@ -72,7 +71,7 @@ namespace OnlineClinic.Services
                 .Include(a => a.Question)
                 .OrderBy(a => a.QuestionId).GroupBy(a => a.Question);
 
-            var result = query.ToList().
+            return query.ToList().
                 Select(a => new QuestionAnswersDTO
                 {
                     id = a.Select(b => b.QuestionId).First(),
@@ -81,7 +80,6 @@ namespace OnlineClinic.Services
                     choices = a.Select(e => new choiceDTO().GetDTOByAnswer(e)).ToList(),
                     choicesAR = a.Select(r => new choiceDTO().GetDTOByAnswerAr(r)).ToList(),
                 }).ToList();
-            return result;
         }
 
         public async Task UpdateQuestion(QuestionDTO questionDTO)
@@ -168,8 +166,7 @@ namespace OnlineClinic.Services
             foreach (var item in userQuestionAnswerDTOs)
             {
                 var ans = _RepoAnswer.GetById(item.value);
-                var resultItem = UserAnswerDTO.GetDTO(ans);
-                userAnswerDTO.Add(resultItem);
+                userAnswerDTO.Add(UserAnswerDTO.GetDTO(ans));
             }
             return userAnswerDTO;
         }

@@ -44,9 +44,8 @@ namespace OnlineClinic.Services
             if (user.Status == userStatus.Block)
             {throw new Exception("Doctor is blocked");}
 
-            List<ScheduleDTO> result = _Repo.GetAll(ws=> ws.DoctorId == doctorId && ws.DayNumber == dayNumber && !ws.IsDeleted)
+            return _Repo.GetAll(ws=> ws.DoctorId == doctorId && ws.DayNumber == dayNumber && !ws.IsDeleted)
                 .Value.Select(ws=> new ScheduleDTO().GetDTO(ws)).ToList();
-            return result;
         }
 
         public async Task<List<ScheduleDTO>> DoctorSchedules(string doctorId)
@@ -56,9 +55,8 @@ namespace OnlineClinic.Services
             { throw new Exception("Not A doctor");}
             if (user.Status == userStatus.Block)
             { throw new Exception("Doctor is blocked"); }
-            List<ScheduleDTO> result = _Repo.GetAll(ws => ws.DoctorId == doctorId && !ws.IsDeleted)
+            return _Repo.GetAll(ws => ws.DoctorId == doctorId && !ws.IsDeleted)
                 .Value.Select(ws => new ScheduleDTO().GetDTO(ws)).ToList();
-            return result;
         }
 
         public async Task DeleteDoctorSchedule(int id , string doctorId)

@@ -18,9 +18,9 @@ namespace OnlineClinic.DTO.ClipDTOs
 
         public string? AudioURL { get; set; }
 
-        public double? audioRate { get; set; } = (double)0.0;
-        public double? videoRate { get; set; } = (double)0.0;
-        public double? textRate { get; set; } = (double)0.0;
+        public double? audioRate { get; set; } = 0.0;
+        public double? videoRate { get; set; } = 0.0;
+        public double? textRate { get; set; } = 0.0;
         public DateTime CreatedDate { get; set; }
         public DateTime? UpdateDate { get; set; }
         public IFormFile? audioFile { get; set; }
@@ -41,7 +41,7 @@ namespace OnlineClinic.DTO.ClipDTOs
                 videoRate = entity.VideoRate,
                 textRate = entity.TextRate,
                 CreatedDate = entity.CreatedDate,
-                UpdateDate = entity.UpdateDate == null ? null : entity.UpdateDate.Value,
+                UpdateDate = entity.UpdateDate,
 
             };
         }
@@ -56,10 +56,10 @@ namespace OnlineClinic.DTO.ClipDTOs
                 Type = Type,
                 Text = Text,
                 VideoURL = VideoURL,
-                AudioURL = AudioURL == null? null : AudioURL,
+                AudioURL = AudioURL,
                 CoverURL = CoverURL,
                 CreatedDate = CreatedDate,
-                UpdateDate = UpdateDate == null ? null : UpdateDate.Value,
+                UpdateDate = UpdateDate,
             };
         }
     }

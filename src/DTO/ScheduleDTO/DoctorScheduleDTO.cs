@@ -38,7 +38,7 @@ namespace OnlineClinic.DTO.ScheduleDTO
                 year = entity.Year,
                 hour = entity.Hour,
                 minute = entity.Minute,
-                weekScheduleId= entity.WeekScheduleId==null ?null: entity.WeekScheduleId,
+                weekScheduleId= entity.WeekScheduleId,
                 start= entity.Start,
                 minutesDuration = entity.MinutesDuration,
                 doctorId = entity.DoctorId,

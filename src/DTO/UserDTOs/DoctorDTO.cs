@@ -51,7 +51,7 @@ namespace OnlineClinic.DTO.UserDTOs
                 language = entity.Language,
                 country = entity.Country,
                 maritalStatus = entity.MaritalStatus,
-                imageUrl = entity.ProfilePicture == null ? null : entity.ProfilePicture
+                imageUrl = entity.ProfilePicture
 
             };
         }

@@ -28,7 +28,6 @@ namespace OnlineClinic.DTO.UserDTOs
             entity.PhoneNumber = phoneNumber;
             entity.Language = language;
             entity.Country = country;
-            entity.PhoneNumber = phoneNumber;
             entity.MaritalStatus = maritalStatus;
             entity.Job = job;
             entity.Education = education;

@@ -36,16 +36,16 @@ namespace OnlineClinic.DTO.UserDTOs
                 name = entity.UserName,
                 email = entity.Email,
                 Status = entity.Status,
-                phoneNumber = entity.PhoneNumber == null ? null : entity.PhoneNumber,
+                phoneNumber = entity.PhoneNumber,
                 gender = entity.Gender,
                 type = entity.userType.ToString(),
 
-                language = entity.Language == null ? null : entity.Language,
-                country = entity.Country == null ? null : entity.Country,
-                maritalStatus = entity.MaritalStatus == null ? null : entity.MaritalStatus,
-                job = entity.Job == null ? null : entity.Job,
-                education = entity.Education == null ? null : entity.Education,
-                imageUrl = entity.ProfilePicture == null ? null : entity.ProfilePicture,
+                language = entity.Language,
+                country = entity.Country,
+                maritalStatus = entity.MaritalStatus,
+                job = entity.Job,
+                education = entity.Education,
+                imageUrl = entity.ProfilePicture,
                
 
             };

@@ -15,7 +15,7 @@ namespace OnlineClinic.DTO.bookSessionDTOs
 
         static public ResultUserReportsDTO GetDTO(User user)
         {
-            ResultUserReportsDTO result = new ResultUserReportsDTO
+            return new ResultUserReportsDTO
             {
                 name = user.UserName,
                 gender = user.Gender,
@@ -26,7 +26,6 @@ namespace OnlineClinic.DTO.bookSessionDTOs
 
                 age = user.BirthDay==null? null: DateTime.Now.Year- user.BirthDay.Value.Year - (user.BirthDay.Value.AddYears(DateTime.Now.Year - user.BirthDay.Value.Year) > DateTime.Now ? 1 : 0),
             };
-            return result;
         }
     }
 }
